@@ -3,16 +3,9 @@
 namespace G2048Plus.Pages {
     using System;
     using System.Windows;
-    using System.Windows.Automation;
-    using System.Windows.Automation.Peers;
-    using System.Windows.Automation.Provider;
     using System.Windows.Controls;
-    using System.Windows.Controls.Primitives;
-    using System.Windows.Ink;
     using System.Windows.Markup;
     using System.Windows.Media.Animation;
-    using System.Windows.Resources;
-    using System.Windows.Threading;
     
     
     public partial class StatPage : Microsoft.Phone.Controls.PhoneApplicationPage {

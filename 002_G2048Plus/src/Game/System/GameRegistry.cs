@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO.IsolatedStorage;
 using System.ComponentModel;
-using Windows.Storage;
 
 namespace G2048Plus.Game.System
 {
