@@ -100,8 +100,7 @@ namespace G2048Plus.Game.System
                         new IsolatedStorageFileStream("crash.report", FileMode.Open, ISF);
                 BinaryReader br = new BinaryReader(ISFS);
 
-                // Reads three strings, but SaveReport writes the third only when args is given;
-                // without it the read throws and null comes back.
+                // Reads three strings; SaveReport writes an empty state when no args are given.
                 string exception = br.ReadString(),
                     message = br.ReadString(),
                     state = br.ReadString();
@@ -132,8 +131,7 @@ namespace G2048Plus.Game.System
 
                 bw.Write(e.ToString());
                 bw.Write(e.Message);
-                if(args != null)
-                    bw.Write(args);
+                bw.Write(args ?? "");
 
                 bw.Close();
             }
