@@ -41,12 +41,8 @@ namespace Tests
         /// <summary>Writes a save of the engine's layout (Save) into the phone's storage, so the next start restores it.</summary>
         public void SaveGame(GameMode mode, int score, params int[] rows)
         {
-            string store = Directory.GetFiles(Home, "__ApplicationSettings", SearchOption.AllDirectories).Select(Path.GetDirectoryName).FirstOrDefault();
-            if (store == null)
-            {
-                Start();
-                store = Path.GetDirectoryName(Directory.GetFiles(Home, "__ApplicationSettings", SearchOption.AllDirectories).Single());
-            }
+            if (!Directory.Exists(Home)) Start();
+            string store = Path.GetDirectoryName(Directory.GetFiles(Home, "__ApplicationSettings", SearchOption.AllDirectories).Single());
             File.WriteAllBytes(Path.Combine(store, "game.saveX"), Saves.Layout(mode, score, rows));
         }
 
@@ -92,17 +88,22 @@ namespace Tests
             return stream.ToArray();
         }
 
-        /// <summary>Puts the save into this process's storage and loads it as the app does at start.</summary>
-        public static GameEngine Load(GameMode mode, int score, params int[] rows)
+        /// <summary>Puts the save into this process's storage.</summary>
+        public static void Store(GameMode mode, int score, params int[] rows)
         {
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
-            using (var file = new IsolatedStorageFileStream("game.saveX", FileMode.Create, store))
+            using (var file = new IsolatedStorageFileStream("game.saveX", FileMode.Create, IsolatedStorageFile.GetUserStoreForApplication()))
             {
                 byte[] bytes = Layout(mode, score, rows);
                 file.Write(bytes, 0, bytes.Length);
             }
+        }
+
+        /// <summary>Puts the save into this process's storage and loads it as the app does at start.</summary>
+        public static GameEngine Load(GameMode mode, int score, params int[] rows)
+        {
+            Store(mode, score, rows);
             GameEngine game = GameEngine.Load();
-            store.DeleteFile("game.saveX");
+            IsolatedStorageFile.GetUserStoreForApplication().DeleteFile("game.saveX");
             return game;
         }
 
