@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Markup;
 
@@ -14,7 +13,6 @@ namespace System.Windows.Media
     {
         public byte A, R, G, B;
         public static Color FromArgb(byte a, byte r, byte g, byte b) { return new Color { A = a, R = r, G = g, B = b }; }
-        public override string ToString() { return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B); }
     }
 
     public class Brush : DependencyObject { }
@@ -131,8 +129,6 @@ namespace System.Windows.Data
 
     public class Binding
     {
-        public Binding() { }
-        public Binding(string path) { Path = new PropertyPath(path); }
         public PropertyPath Path { get; set; }
         public BindingMode Mode { get; set; }
         public object Source { get; set; }

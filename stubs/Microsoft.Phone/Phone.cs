@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.IO.IsolatedStorage;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
@@ -22,18 +21,14 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
-        internal NavigationEventArgs(object content, Uri uri, NavigationMode mode) { Content = content; Uri = uri; NavigationMode = mode; }
-        public object Content { get; private set; }
-        public Uri Uri { get; private set; }
+        internal NavigationEventArgs(NavigationMode mode) { NavigationMode = mode; }
         public NavigationMode NavigationMode { get; private set; }
     }
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        internal NavigationFailedEventArgs(Uri uri, Exception exception) { Uri = uri; Exception = exception; }
-        public Uri Uri { get; private set; }
+        internal NavigationFailedEventArgs(Exception exception) { Exception = exception; }
         public Exception Exception { get; private set; }
-        public bool Handled { get; set; }
     }
 
     public sealed class JournalEntry
@@ -128,7 +123,7 @@ namespace Microsoft.Phone.Controls
         public void Deactivate()
         {
             var page = Content as PhoneApplicationPage;
-            if (page != null) page.OnNavigatedFrom(new NavigationEventArgs(null, new Uri("app://external/", UriKind.Absolute), NavigationMode.New));
+            if (page != null) page.OnNavigatedFrom(new NavigationEventArgs(NavigationMode.New));
         }
 
         /// <summary>The app comes back after tombstoning (start program): its current page is created anew and navigated back to.</summary>
@@ -157,8 +152,7 @@ namespace Microsoft.Phone.Controls
             catch (Exception ex)
             {
                 Exception inner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
-                var args = new NavigationFailedEventArgs(source, inner);
-                if (NavigationFailed != null) NavigationFailed(this, args);
+                if (NavigationFailed != null) NavigationFailed(this, new NavigationFailedEventArgs(inner));
                 ExceptionDispatchInfo.Capture(inner).Throw();
                 throw;
             }
@@ -171,7 +165,7 @@ namespace Microsoft.Phone.Controls
             var old = Content as PhoneApplicationPage;
             current = source;
             Content = page;
-            var args = new NavigationEventArgs(page, source, mode);
+            var args = new NavigationEventArgs(mode);
             if (old != null) old.OnNavigatedFrom(args);
             if (Navigated != null) Navigated(this, args);
             page.OnNavigatedTo(args);

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
@@ -203,7 +202,6 @@ namespace System.Windows
         internal UIElementCollection(FrameworkElement owner) { this.owner = owner; }
 
         protected override void InsertItem(int index, UIElement item) { owner.AddLogicalChild(item); base.InsertItem(index, item); }
-        protected override void SetItem(int index, UIElement item) { RemoveItem(index); InsertItem(index, item); }
         protected override void RemoveItem(int index) { owner.RemoveLogicalChild(this[index]); base.RemoveItem(index); }
         protected override void ClearItems() { foreach (var item in this) owner.RemoveLogicalChild(item); base.ClearItems(); }
     }
@@ -349,15 +347,10 @@ namespace System.Windows.Controls
         public static void SetTop(UIElement element, double length) { element.SetValue(TopProperty, length); }
     }
 
-    [ContentProperty("Text")]
     public class TextBlock : FrameworkElement
     {
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBlock), null);
         public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value); } }
         public Brush Foreground { get; set; }
-        public double FontSize { get; set; }
-        public TextWrapping TextWrapping { get; set; }
     }
-
-    public enum TextWrapping { NoWrap, Wrap }
 }

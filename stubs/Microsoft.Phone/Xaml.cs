@@ -51,7 +51,6 @@ namespace System.Windows
                 Color color = Color.FromArgb((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
                 return t == typeof(Color) ? (object)color : new SolidColorBrush(color);
             }
-            if (t == typeof(TimeSpan)) return TimeSpan.Parse(text, inv);
             if (t == typeof(Duration)) return new Duration(TimeSpan.Parse(text, inv));
             if (t == typeof(KeyTime)) return KeyTime.FromTimeSpan(TimeSpan.Parse(text, inv));
             if (t == typeof(PropertyPath)) return new PropertyPath(text);
