@@ -42,8 +42,8 @@ namespace G2048Plus.Game.Addons
                         vol = 0.8F;
                         break;
                 }
-                Stream str = TitleContainer.OpenStream(uri);
-                effect = SoundEffect.FromStream(str);
+                using (Stream str = TitleContainer.OpenStream(uri))
+                    effect = SoundEffect.FromStream(str);
                 // XNA audio needs the framework dispatcher pumped when used from Silverlight, so
                 // it is updated before each play.
                 FrameworkDispatcher.Update();

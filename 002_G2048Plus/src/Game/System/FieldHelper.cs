@@ -98,7 +98,7 @@ namespace G2048Plus.Game.System
 
                 IsolatedStorageFileStream ISFS =
                         new IsolatedStorageFileStream("crash.report", FileMode.Open, ISF);
-                BinaryReader br = new BinaryReader(ISFS);
+                using BinaryReader br = new BinaryReader(ISFS);
 
                 // Reads three strings; SaveReport writes an empty state when no args are given.
                 string exception = br.ReadString(),
