@@ -41,8 +41,7 @@ namespace G2048Plus.Game
             if(restore)
                 return;
 
-            // State 0 means in play, 1 won, 2 lost, as set in OnScaleAnimationComplete.
-            State = 0;
+            State = GameState.Game;
             Moves = 0;
             IsCheckWin = true;
             IsNeedTile = false;

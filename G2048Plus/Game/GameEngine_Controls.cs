@@ -306,12 +306,12 @@ namespace G2048Plus.Game
         private void OnScaleAnimationComplete(EventArgs e)
         {
             // Stops a game that is already won or lost from being counted again.
-            if(State != 0)
+            if(State != GameState.Game)
                 return;
 
             if(IsCheckWin && CheckWin())
             {
-                State = 1;
+                State = GameState.Win;
                 App.Registry.IncGames(Mode, true);
                 // A null argument means a call from loading: the state is re-checked without
                 // playing a sound.
@@ -322,7 +322,7 @@ namespace G2048Plus.Game
             }
             else if(CheckLoose())
             {
-                State = 2;
+                State = GameState.Lose;
                 // After Continue the game was already counted as a win, so a later loss is not
                 // counted again.
                 if(IsCheckWin)
@@ -366,7 +366,7 @@ namespace G2048Plus.Game
         /// </summary>
         public void Swipe(Route mode)
         {
-            if(State != 0)
+            if(State != GameState.Game)
                 return;
 
             // Static call; any earlier canvas animation is released before a new one is built.
@@ -437,11 +437,11 @@ namespace G2048Plus.Game
         /// </summary>
         public void Continue()
         {
-            if(State != 1)
+            if(State != GameState.Win)
                 return;
 
             IsCheckWin = false;
-            State = 0;
+            State = GameState.Game;
         }
         public void Undo()
         {
