@@ -215,7 +215,7 @@ namespace G2048Plus.Game
         /// Lost when the board has no empty cell and no two equal orthogonal neighbours, so no
         /// swipe can change it.
         /// </summary>
-        private bool CheckLoose()
+        private bool CheckLose()
         {
             for(int j = 0; j < FieldSize; j++)
             {
@@ -320,7 +320,7 @@ namespace G2048Plus.Game
                 if(EndGame != null)
                     EndGame();
             }
-            else if(CheckLoose())
+            else if(CheckLose())
             {
                 State = GameState.Lose;
                 // After Continue the game was already counted as a win, so a later loss is not

@@ -38,8 +38,8 @@ namespace G2048Plus.Pages
         {
             GameSound.Play(Sounds.Tap);
             // Opens the store review page for this app.
-            var EmailTask = new MarketplaceReviewTask();
-            EmailTask.Show();
+            var ReviewTask = new MarketplaceReviewTask();
+            ReviewTask.Show();
         }
     }
 }

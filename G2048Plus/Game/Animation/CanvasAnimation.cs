@@ -16,7 +16,7 @@ namespace G2048Plus.Game.Animation
         private Storyboard sb;
         private Duration time;
         private Dictionary<UIElement, int> items;
-        private bool comleted;
+        private bool completed;
         private bool vertical;
 
         public static CanvasAnimation Get(bool vertical)
@@ -44,7 +44,7 @@ namespace G2048Plus.Game.Animation
             items = new Dictionary<UIElement, int>();
             // Starts as completed, so disposing an animation that never played does nothing and
             // raises no Complete.
-            comleted = true;
+            completed = true;
             vertical = false;
         }
 
@@ -90,12 +90,12 @@ namespace G2048Plus.Game.Animation
         {
             try
             {
-                comleted = false;
+                completed = false;
                 sb.Begin();
             }
             catch
             {
-                comleted = true;
+                completed = true;
                 // If the storyboard fails to start, Complete is still raised, so callers waiting
                 // on it are not left stuck.
                 if (Complete != null) Complete(new EventArgs());
@@ -104,7 +104,7 @@ namespace G2048Plus.Game.Animation
 
         private void Finish()
         {
-            if (comleted) return;
+            if (completed) return;
             try
             {
                 sb.Stop();
@@ -128,7 +128,7 @@ namespace G2048Plus.Game.Animation
 
         private void OnSbCompleted(object sender, EventArgs e)
         {
-            comleted = true;
+            completed = true;
             if (Complete != null) Complete(new EventArgs());
         }
     }
