@@ -47,7 +47,7 @@ namespace TileControl
             DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var board = (Board)d;
-            board.Title = ((string)e.NewValue);
+            board.Title = (string)e.NewValue;
         }
 
         /// <summary>

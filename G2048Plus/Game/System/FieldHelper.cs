@@ -20,11 +20,11 @@ namespace G2048Plus.Game.System
             switch(scale)
             {
                 case 6:
-                    return (int)(coord / 73);
+                    return coord / 73;
                 case 5:
-                    return (int)(coord / 88);
+                    return coord / 88;
                 default:
-                    return (int)(coord / 110);
+                    return coord / 110;
             }
         }
         public static int GetCoord(int index, int scale)
@@ -32,11 +32,11 @@ namespace G2048Plus.Game.System
             switch(scale)
             {
                 case 6:
-                    return (int)index * 73;
+                    return index * 73;
                 case 5:
-                    return (int)index * 88;
+                    return index * 88;
                 default:
-                    return (int)index * 110;
+                    return index * 110;
             }
         }
         public static List<Tile> GetChilds(Canvas canvas, int i, int j, int scale)
@@ -75,7 +75,7 @@ namespace G2048Plus.Game.System
                 if(nValue == 0)
                     nValue = rand.NextDouble() < 0.9? 2: 4;
                 int index = rand.Next(free.Count);
-                int i_new = (int)free[index] / 10, j_new = free[index] - i_new * 10;
+                int i_new = free[index] / 10, j_new = free[index] - i_new * 10;
 
                 // The caller's field is changed in place as well as getting the returned control.
                 field[i_new, j_new] = nValue;
