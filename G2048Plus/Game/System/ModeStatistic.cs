@@ -102,9 +102,7 @@ namespace G2048Plus.Game.System
             }
             catch
             {
-                var stat = new ModeStatistic();
-
-                return stat;
+                return new ModeStatistic();
             }
         }
         // Конвертирует статистику в строку
