@@ -16,16 +16,15 @@ namespace G2048Plus.Game.System
         // Properties
         public bool Sound
         {
-            // When no key is stored, Sound defaults to on and DarkTheme to off, since _FBool is
-            // false. The setters change Settings at once, but Settings.Save is called only from
-            // Save.
-            get { return GetValue<bool>("Sound", !_FBool); }
+            // When no key is stored, Sound defaults to on and DarkTheme to off. The setters change
+            // Settings at once, but Settings.Save is called only from Save.
+            get { return GetValue<bool>("Sound", true); }
             set { Settings["Sound"] = value; OnPropertyChanged("Sound"); }
         }
         
         public bool DarkTheme
         {
-            get { return GetValue<bool>("DarkTheme", _FBool); }
+            get { return GetValue<bool>("DarkTheme", false); }
             set { Settings["DarkTheme"] = value; OnPropertyChanged("DarkTheme"); }
         }
         
@@ -65,10 +64,10 @@ namespace G2048Plus.Game.System
             try
             {
                 var top = (string)Settings["X4Top1"];
-                var topS = top.Split(':');
-                var topI = Convert.ToInt32(topS[1]);
-                var topL = Convert.ToInt32(topS[2]);
-                StatPractice.SetScore(topI, topL, 0);
+                var parts = top.Split(':');
+                var score = Convert.ToInt32(parts[1]);
+                var tile = Convert.ToInt32(parts[2]);
+                StatPractice.SetScore(score, tile, 0);
                 // The old key is removed only after parsing succeeds. A missing key or a bad
                 // format is swallowed and leaves the key in place.
                 Settings.Remove("X4Top1");
@@ -78,10 +77,10 @@ namespace G2048Plus.Game.System
             try
             {
                 var top = (string)Settings["X5Top1"];
-                var topS = top.Split(':');
-                var topI = Convert.ToInt32(topS[1]);
-                var topL = Convert.ToInt32(topS[2]);
-                StatFive.SetScore(topI, topL, 0);
+                var parts = top.Split(':');
+                var score = Convert.ToInt32(parts[1]);
+                var tile = Convert.ToInt32(parts[2]);
+                StatFive.SetScore(score, tile, 0);
                 Settings.Remove("X5Top1");
             }
             catch { }
@@ -150,9 +149,6 @@ namespace G2048Plus.Game.System
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
-
-        static readonly bool _FBool;
-        static GameRegistry() { _FBool = false; }
 
         public void Save()
         {
