@@ -364,7 +364,7 @@ namespace G2048Plus.Game
         /// Works on a copy of the board, so a swipe that moves nothing leaves history and score
         /// untouched.
         /// </summary>
-        public void Swipe(Route mode)
+        public void Swipe(Route route)
         {
             if(State != GameState.Game)
                 return;
@@ -377,7 +377,7 @@ namespace G2048Plus.Game
 
             int tScore = 0, tMaxTile = 0;
             CanvasAnimation ca = null;
-            switch(mode)
+            switch(route)
             {
                 case Route.Left:
                     RouteLeft(tField, out tScore, out tMaxTile, out ca);

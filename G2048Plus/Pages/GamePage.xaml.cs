@@ -19,12 +19,13 @@ namespace G2048Plus.Pages
         {
             InitializeComponent();
 
-            // Each binding feeds one half of the best-score board: xB1 the high score, xB2 the
-            // largest tile, both read from App.Registry once InitializeGame sets the data context.
-            System.Windows.Data.Binding xB1 = new System.Windows.Data.Binding();
-            System.Windows.Data.Binding xB2 = new System.Windows.Data.Binding();
-            xB1.Mode = System.Windows.Data.BindingMode.TwoWay;
-            xB2.Mode = System.Windows.Data.BindingMode.TwoWay;
+            // Each binding feeds one half of the best-score board: ScoreBinding the high score,
+            // TileBinding the largest tile, both read from App.Registry once InitializeGame sets
+            // the data context.
+            System.Windows.Data.Binding ScoreBinding = new System.Windows.Data.Binding();
+            System.Windows.Data.Binding TileBinding = new System.Windows.Data.Binding();
+            ScoreBinding.Mode = System.Windows.Data.BindingMode.TwoWay;
+            TileBinding.Mode = System.Windows.Data.BindingMode.TwoWay;
 
             // The mode picks which stats block the board binds to and which field size is shown;
             // the 4x4 field is the default, so only Five and Six swap it out. A mode not listed
@@ -35,39 +36,39 @@ namespace G2048Plus.Pages
                     // Classic hides the Plus edition label, which stays visible in every other
                     // mode.
                     xPlusEdition.Visibility = Visibility.Collapsed;
-                    xB1.Path = new PropertyPath("StatClassic.HighScore");
-                    xB2.Path = new PropertyPath("StatClassic.MaxTile");
+                    ScoreBinding.Path = new PropertyPath("StatClassic.HighScore");
+                    TileBinding.Path = new PropertyPath("StatClassic.MaxTile");
                     break;
 
                 case GameMode.Practice:
-                    xB1.Path = new PropertyPath("StatPractice.HighScore");
-                    xB2.Path = new PropertyPath("StatPractice.MaxTile");
+                    ScoreBinding.Path = new PropertyPath("StatPractice.HighScore");
+                    TileBinding.Path = new PropertyPath("StatPractice.MaxTile");
                     break;
 
                 case GameMode.Five:
                     x4Field.Visibility = Visibility.Collapsed;
                     x5Field.Visibility = Visibility.Visible;
-                    xB1.Path = new PropertyPath("StatFive.HighScore");
-                    xB2.Path = new PropertyPath("StatFive.MaxTile");
+                    ScoreBinding.Path = new PropertyPath("StatFive.HighScore");
+                    TileBinding.Path = new PropertyPath("StatFive.MaxTile");
                     break;
 
                 case GameMode.Six:
                     x4Field.Visibility = Visibility.Collapsed;
                     x6Field.Visibility = Visibility.Visible;
-                    xB1.Path = new PropertyPath("StatSix.HighScore");
-                    xB2.Path = new PropertyPath("StatSix.MaxTile");
+                    ScoreBinding.Path = new PropertyPath("StatSix.HighScore");
+                    TileBinding.Path = new PropertyPath("StatSix.MaxTile");
                     break;
 
                 case GameMode.X:
-                    xB1.Path = new PropertyPath("StatX.HighScore");
-                    xB2.Path = new PropertyPath("StatX.MaxTile");
+                    ScoreBinding.Path = new PropertyPath("StatX.HighScore");
+                    TileBinding.Path = new PropertyPath("StatX.MaxTile");
                     break;
             }
 
             // The bindings are set here but resolve only when InitializeGame sets
             // xBest.DataContext.
-            xBest.SetBinding(TileControl.Board.ValueProperty, xB1);
-            xBest.SetBinding(TileControl.Board.TileProperty, xB2);
+            xBest.SetBinding(TileControl.Board.ValueProperty, ScoreBinding);
+            xBest.SetBinding(TileControl.Board.TileProperty, TileBinding);
         }
 
         /// <summary>
